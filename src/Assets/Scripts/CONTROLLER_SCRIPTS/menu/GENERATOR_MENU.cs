@@ -1,0 +1,52 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GENERATOR_MENU : MonoBehaviour {
+
+	public int nomber_level;
+	public Button level_bt;
+	public Transform level_pointer;
+	private Vector2 level_pointer_savePosition;
+	
+
+	void Start () 
+	{
+		level_pointer_savePosition = level_pointer.localPosition;
+		createMenu ();
+	}
+
+	void Update () {
+	
+	}
+	
+	public void createMenu()
+	{
+		float level_spacebetween = 68;
+		float level_lineSpacebeetween = 70;
+		int level_perlines = 2;
+
+		int level_comptertopposition = 1;
+		
+		for (int i = 0; i< nomber_level; i++)
+		{
+
+			Button level_button = Instantiate (level_bt, new Vector3 (level_pointer.localPosition.x,level_pointer.localPosition.y,level_pointer.localPosition.z), Quaternion.identity) as Button;
+			level_button.transform.SetParent (GameObject.Find ("Canvas").transform);
+			level_button.transform.localPosition = new Vector2 (level_pointer.localPosition.x,level_pointer.localPosition.y);
+			level_button.name = i.ToString ();
+			
+			level_button.GetComponentInChildren<Text>().text =  (i + 1).ToString ();
+			if(level_comptertopposition < level_perlines)
+			{
+				level_pointer.localPosition = new Vector2 (level_pointer.localPosition.x + level_spacebetween, level_pointer.localPosition.y );
+			}else{
+				level_pointer.localPosition = new Vector2 (level_pointer_savePosition.x,level_pointer.localPosition.y - level_lineSpacebeetween );
+				level_comptertopposition = 0;
+			}
+			level_comptertopposition++;
+			
+			
+		}
+	}
+
+}

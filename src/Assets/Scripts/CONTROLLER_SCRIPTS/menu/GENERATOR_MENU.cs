@@ -26,6 +26,7 @@ public class GENERATOR_MENU : MonoBehaviour {
 		int level_perlines = 2;
 
 		int level_comptertopposition = 1;
+		GameObject[] levelsMenu = new GameObject[nomber_level];
 		
 		for (int i = 0; i< nomber_level; i++)
 		{
@@ -34,6 +35,7 @@ public class GENERATOR_MENU : MonoBehaviour {
 			level_button.transform.SetParent (GameObject.Find ("Canvas").transform);
 			level_button.transform.localPosition = new Vector2 (level_pointer.localPosition.x,level_pointer.localPosition.y);
 			level_button.name = i.ToString ();
+			levelsMenu[i] = level_button.gameObject;
 			
 			level_button.GetComponentInChildren<Text>().text =  (i + 1).ToString ();
 			if(level_comptertopposition < level_perlines)
@@ -47,6 +49,7 @@ public class GENERATOR_MENU : MonoBehaviour {
 			
 			
 		}
+		GameObject.Find ("GENERATOR_GAME").GetComponent<GENERATOR_GAME>().levelsMenu = levelsMenu;
 	}
 
 }

@@ -141,7 +141,6 @@ public static class Scenes
 		}).ToList();
 		menu.nomber_level = g.levels.Count;
 
-		manager.beginner_badge = Art("debutant");
 		manager.sound_SFX_Obj = new[] { sfx.gameObject };
 		manager.sound_SFX_Enabled = sfx.GetComponent<Image>().overrideSprite = Art("sfx on");
 		manager.sound_SFX_Disabled = Art("sfx off");

@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-	public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+	public enum LogBehaviour { ErrorsOnly }
 	public enum LoopType { Restart, Yoyo }
 	public delegate T DOGetter<out T>();
 	public delegate void DOSetter<in T>(T value);

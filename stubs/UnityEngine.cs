@@ -22,7 +22,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj)
 		{
-			if (obj) Engine.doomed.Add(obj as GameObject ?? ((Component)obj).gameObject);
+			if (obj) Engine.doomed.Add((GameObject)obj);
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -257,7 +257,6 @@ namespace UnityEngine
 			Time.frameCount++;
 			Time.deltaTime = deltaTime * Time.timeScale;
 			clock += Time.deltaTime;
-			Time.time = (float)clock;
 			key = pressed;
 			pressed = KeyCode.None;
 			var all = All().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
@@ -311,7 +310,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float deltaTime, time, timeScale = 1;
+		public static float deltaTime, timeScale = 1;
 		public static int frameCount;
 	}
 

@@ -47,7 +47,7 @@ public class JobTests
 	static string[] Suggestions => Game.flagSuggested.Where(f => f).Select(f => f.name).ToArray();
 	static void Answer(bool right) => Click(Suggestions.First(n => (n == Game.currentFlag) == right));
 	static string Result => GameObject.Find("Panel_result")?.transform.GetChild(0).GetChild(0).GetComponent<Text>().text;
-	static bool Open(string name) => GameObject.Find(name).GetComponent<Button>().interactable;
+	static bool Open(string name) => Find<Button>(name).interactable;
 
 	static void Near(Vector3 expected, Vector3 actual) =>
 		Assert.True(Math.Abs(expected.x - actual.x) + Math.Abs(expected.y - actual.y) + Math.Abs(expected.z - actual.z) < 0.2f, $"{actual} is not {expected}");

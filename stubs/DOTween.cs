@@ -1,4 +1,4 @@
-// Stand-in for DOTween (DG.Tweening), written from the calls in Basic.cs and Sequences.cs: tweens interpolate
+// Stand-in for DOTween (DG.Tweening), written from the calls in Basics.cs and Sequences.cs: tweens interpolate
 // linearly from the value at their start to their end, with loops and yoyo, driven by the engine's frames.
 using System;
 using System.Collections.Generic;

@@ -180,6 +180,11 @@ public class JobTests
 		Assert.Equal(Color.white, Game.BadgePlayer[0].GetComponent<RawImage>().color);
 		Assert.Equal("Bronze", Find<Text>("title_badge").text);
 		Assert.Equal("Bronze", Find<Image>("icon_badge").overrideSprite.name);
+
+		Play(0);
+		for (int i = 0; i < 3; i++) Answer(true);
+		Assert.Equal("Bravo !", Result);
+		Assert.Equal(3, PlayerPrefs.GetInt("bestLevel"));
 	}
 
 	[Fact]

@@ -365,7 +365,8 @@ public class GENERATOR_GAME :MonoBehaviour {
     }
     public void setLevelPlayer()
     {
-        PlayerPrefs.SetInt("bestLevel", currentLevel+1);
+        if (currentLevel+1 > PlayerPrefs.GetInt("bestLevel"))
+            PlayerPrefs.SetInt("bestLevel", currentLevel+1);
         setlevelsMenu();
     }
     public void setlevelsMenu()

@@ -43,7 +43,6 @@ namespace UnityEngine
 		public bool activeSelf { get; private set; } = true;
 		public bool activeInHierarchy => activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 		public Transform transform { get; }
-		public GameObject gameObject => this;
 		internal readonly List<Component> components = new List<Component>();
 
 		public GameObject(string name = "New Game Object", params Type[] components)

@@ -103,7 +103,7 @@ public class GENERATOR_GAME :MonoBehaviour {
         }
     public void initiateLevel()
     {
-        GameObject obj = GameObject.Find("LEVEL").gameObject;
+        GameObject obj = GameObject.Find("LEVEL");
         foreach (Transform child in obj.transform)
         {
             GameObject.Destroy(child.gameObject);
@@ -231,7 +231,7 @@ public class GENERATOR_GAME :MonoBehaviour {
             if (!searchByIndex(flag_random, _range))
             {
 
-                Button suggestion_bt_clone = Instantiate(suggestion_bt, new Vector3(suggestion_pointer.localPosition.x, suggestion_pointer.localPosition.y, suggestion_pointer.localPosition.z), Quaternion.identity) as Button;
+                Button suggestion_bt_clone = Instantiate(suggestion_bt, suggestion_pointer.localPosition, Quaternion.identity) as Button;
                 suggestion_bt_clone.transform.SetParent(GameObject.Find("LEVEL").transform);
                 suggestion_bt_clone.transform.localPosition = new Vector2(suggestion_pointer.localPosition.x, suggestion_pointer.localPosition.y);
                 suggestion_bt_clone.transform.localScale = new Vector3(1, 1, 1);
@@ -262,7 +262,7 @@ public class GENERATOR_GAME :MonoBehaviour {
         }
         if (!searchByName(levels[currentLevel].flags[flag_random].Fr[0]))
         {
-            flagSuggested[randomSuggestion].gameObject.name = levels[currentLevel].flags[flag_random].Fr[0];
+            flagSuggested[randomSuggestion].name = levels[currentLevel].flags[flag_random].Fr[0];
             flagSuggested[randomSuggestion].transform.GetChild(0).gameObject.GetComponent<Text>().text = levels[currentLevel].flags[flag_random].Fr[0];
             
         }
@@ -314,7 +314,7 @@ public class GENERATOR_GAME :MonoBehaviour {
     {
         foreach (GameObject go in condition_question)
         {
-            GameObject.Destroy(go.gameObject);
+            GameObject.Destroy(go);
         }
         current_score = 0;
         currentQuestion = 0;

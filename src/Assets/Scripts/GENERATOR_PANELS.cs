@@ -8,7 +8,7 @@ public class GENERATOR_PANELS : MonoBehaviour {
     public static float lerp_Distance;
     // Use this for initialization
     void Start () {
-        panel_Container = GameObject.Find("Container").gameObject;
+        panel_Container = GameObject.Find("Container");
         lerp_Distance = panel_Container.GetComponent<RectTransform>().localPosition.x;
     }
 	

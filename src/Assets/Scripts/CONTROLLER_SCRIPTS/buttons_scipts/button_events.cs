@@ -14,7 +14,7 @@ public class button_events : MonoBehaviour
 	
 	void Start()
 	{
-		GENERATOR_GAME_OBJ = GameObject.Find("GENERATOR_GAME").gameObject.GetComponent<GENERATOR_GAME>();
+		GENERATOR_GAME_OBJ = GameObject.Find("GENERATOR_GAME").GetComponent<GENERATOR_GAME>();
 	}
 	
 	public void language()
@@ -138,7 +138,7 @@ public class button_events : MonoBehaviour
 			GENERATOR_GAME_OBJ.levelsMenu[i].transform.GetChild(0).gameObject.SetActive(false);
 			GENERATOR_GAME_OBJ.levels[i].isDone = false;
 		}
-		GameObject panel_badge = GameObject.Find("Panel_badge").gameObject;
+		GameObject panel_badge = GameObject.Find("Panel_badge");
 		for(int i = 1; i < panel_badge.transform.childCount - 1;i++)
 		{
 			if(panel_badge.transform.GetChild(i).name != "title")

@@ -31,7 +31,7 @@ public class GENERATOR_MENU : MonoBehaviour {
 		for (int i = 0; i< nomber_level; i++)
 		{
 
-			Button level_button = Instantiate (level_bt, new Vector3 (level_pointer.localPosition.x,level_pointer.localPosition.y,level_pointer.localPosition.z), Quaternion.identity) as Button;
+			Button level_button = Instantiate (level_bt, level_pointer.localPosition, Quaternion.identity) as Button;
 			level_button.transform.SetParent (GameObject.Find ("Canvas").transform);
 			level_button.transform.localPosition = new Vector2 (level_pointer.localPosition.x,level_pointer.localPosition.y);
 			level_button.name = i.ToString ();

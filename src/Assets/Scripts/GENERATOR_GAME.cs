@@ -223,21 +223,21 @@ public class GENERATOR_GAME :MonoBehaviour {
     public void createSuggestion_bt(int flag_random)
     {
         int numberOfSuggestion_perline = 2;
-        int tmp = 1;
+        int suggestion_positionInLine = 1;
         while (flagSuggested_counter < levels[currentLevel].numberOfSuggestion)
         {
-            int _range = Random.Range(0, levels[currentLevel].flags[flag_random].Fr.Length);
+            int name_random = Random.Range(0, levels[currentLevel].flags[flag_random].Fr.Length);
 
-            if (!searchByIndex(flag_random, _range))
+            if (!searchByIndex(flag_random, name_random))
             {
 
                 Button suggestion_bt_clone = Instantiate(suggestion_bt, suggestion_pointer.localPosition, Quaternion.identity) as Button;
                 suggestion_bt_clone.transform.SetParent(GameObject.Find("LEVEL").transform);
                 suggestion_bt_clone.transform.localPosition = new Vector2(suggestion_pointer.localPosition.x, suggestion_pointer.localPosition.y);
                 suggestion_bt_clone.transform.localScale = new Vector3(1, 1, 1);
-                suggestion_bt_clone.GetComponentInChildren<Text>().text = levels[currentLevel].flags[flag_random].Fr[_range];
-                suggestion_bt_clone.name = levels[currentLevel].flags[flag_random].Fr[_range];
-                if (tmp < numberOfSuggestion_perline)
+                suggestion_bt_clone.GetComponentInChildren<Text>().text = levels[currentLevel].flags[flag_random].Fr[name_random];
+                suggestion_bt_clone.name = levels[currentLevel].flags[flag_random].Fr[name_random];
+                if (suggestion_positionInLine < numberOfSuggestion_perline)
                 {
                     suggestion_pointer.localPosition = new Vector2(suggestion_pointer.localPosition.x + stepX, suggestion_pointer.localPosition.y);
                 }
@@ -248,9 +248,9 @@ public class GENERATOR_GAME :MonoBehaviour {
                     {
                         suggestion_pointer.localPosition = new Vector2(suggestion_pointer_savePosition.x + 250, suggestion_pointer_savePosition.y - stepY);
                     }
-                    tmp = 0;
+                    suggestion_positionInLine = 0;
                 }
-                tmp++;
+                suggestion_positionInLine++;
                 flagSuggested[flagSuggested_counter] = suggestion_bt_clone.gameObject;
                 flagSuggested_counter++;
             }
@@ -267,13 +267,13 @@ public class GENERATOR_GAME :MonoBehaviour {
             
         }
     }
-    public bool searchByIndex(int index, int nb)
+    public bool searchByIndex(int flag_index, int name_index)
     {
         for (int i = 0; i < flagSuggested.Length; i++)
         {
             if (flagSuggested[i] != null)
             {
-                if (flagSuggested[i].name == levels[currentLevel].flags[index].Fr[nb])
+                if (flagSuggested[i].name == levels[currentLevel].flags[flag_index].Fr[name_index])
                 {
                     return true;
                 }

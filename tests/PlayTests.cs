@@ -7,12 +7,12 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job of ../shared/JOBS.md on the scenes that `play` builds, then the rules the jobs rest on.
-public class JobTests
+// One test for each thing a player does, on the scenes that `play` builds, then the rules those rest on.
+public class PlayTests
 {
-	static JobTests() => Scenes.Register();
+	static PlayTests() => Scenes.Register();
 
-	public JobTests()
+	public PlayTests()
 	{
 		PlayerPrefs.path = Path.GetTempFileName();
 		GENERATOR_GAME.currentLevel = 0;

@@ -133,10 +133,10 @@ public static class Scenes
 		g.levels = Enumerable.Range(0, 15).Select(i => new GENERATOR_GAME.Level_structer
 		{
 			name = i.ToString(), conditionForSucces = 3, numberOfQuestions = 4, numberOfSuggestion = 4 + i / 6, Timer = 20 - i / 2,
-			flags = Enumerable.Range(0, 6).Select(k => (i + 3 * k) % 20).Select(c => new GENERATOR_GAME.Flags_structer
+			flags = Enumerable.Range(0, 6).Select(k => (i + 3 * k) % countries.Length).Select(c => new GENERATOR_GAME.Flags_structer
 			{
 				countryFlag = Art("flag " + countries[c]),
-				Fr = Enumerable.Range(0, 6).Select(k => countries[(c + 7 * k) % 20]).ToArray()
+				Fr = Enumerable.Range(0, 6).Select(k => countries[(c + 7 * k) % countries.Length]).ToArray()
 			}).ToArray()
 		}).ToList();
 		menu.nomber_level = g.levels.Count;
